@@ -1,15 +1,17 @@
 using System;
 using System.Collections.Generic;
 using JALVITRA.Enums;
-using JALVITRA.Integration.Map.Interfaces;
+using JALVITRA.Integration.Map.Interfaces.v1;
 using System.Text.Json.Serialization;
 
 namespace JALVITRA.Integration.Map.DI.v1.Model
 {
     /// <summary>
     /// The template header.
+    /// Header of a mapping document; Uid doubles as the numeric value of the Gateway enum, so changing
+    /// it changes the gateway reported.
     /// </summary>
-    public class DocHeader : IDocHeader
+    public record DocHeader : IDocHeader
     {
         /// <summary>
         /// Keys lines.csv rows and, together with Licence, identifies a stored document.
@@ -24,18 +26,35 @@ namespace JALVITRA.Integration.Map.DI.v1.Model
         /// </summary>
         public int? FatherUid { get; set; }
         
-        public string Licence { get; set; }
+        public string? Licence { get; init; }
 
-        public List<ObjType> ObjTypes { get; set; } = new();
+        /// <summary>
+        /// return the current Gateway reference according to <see cref="Uid"/> setup
+        /// </summary>
+        [MongoDB.Bson.Serialization.Attributes.BsonIgnore]
+        public Enums.Gateway? Gateway => (Enums.Gateway?)Uid;
 
-        public List<string> Tags { get; set; } = new();
+        public List<Enums.ObjType> ObjTypes { get; set; } = [];
 
-        public CsvSettings Settings { get; set; } = new CsvSettings();
+        public List<string> Tags { get; set; } = [];
 
-        public DocSpec DocSpec { get; set; } = new();
+        /// <summary>
+        /// Internal members are part of the record's value equality, so two headers with equal public
+        /// data can still compare unequal.
+        /// </summary>
+        internal CsvSettings Settings { get; set; } = new();
 
-        public Version Version { get; set; }
+        internal DocSpec? DocSpec { get; set; }
 
+        /// <summary>
+        /// Version is stored through a custom serializer rather than the driver's default handling of
+        /// System.Version.
+        /// </summary>
+        [MongoDB.Bson.Serialization.Attributes.BsonSerializer(typeof(Serializers.VersionSerializer))]
+        public Version? Version { get; set; }
 
+        public string? FileNameRef { get; set; }
+
+        public string? Source { get; set; }
     }
 }
