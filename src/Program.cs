@@ -2,6 +2,7 @@ using System.Globalization;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Types;
 using JALVITRA.Integration.Map.DI.v1;
+using JALVITRA.Integration.Map.DI.v1.Helpers;
 using JALVITRA.Integration.Map.DI.v1.Model;
 using JALVITRA.Integration.Map.DI.v1.Repositories;
 using MongoDB.Driver;
@@ -28,5 +29,24 @@ builder.Services
     .AddTypeConverter<CultureInfo, string>(culture => culture.Name);
 
 var app = builder.Build();
+
+if (app.Configuration["Import"] is { } folder)
+{
+    var repository = app.Services.GetRequiredService<DocumentRepository>();
+    foreach (Document document in ImportHelper.LoadData(folder))
+    {
+        var template = $"template {document.DocHeader?.Uid} ({document.DocSpec?.Name}) of {document.Licence}";
+        try
+        {
+            await repository.InsertAsync(document.Licence, document);
+            Console.WriteLine($"Stored {template}");
+        }
+        catch (ArgumentException e)
+        {
+            Console.WriteLine($"Not stored {template}: {e.Message}");
+        }
+    }
+}
+
 app.MapGraphQL();
 app.Run();

@@ -195,7 +195,7 @@ namespace JALVITRA.Integration.Map.DI.v1.Helpers
 
             foreach (var line in lines) line.ReadOnly = true;
 
-            foreach (var lineUp in linesToUpdate) lines[lineUp.Sequence] = lineUp;
+            foreach (var lineUp in linesToUpdate) lines[lines.FindIndex(line => line.Sequence == lineUp.Sequence)] = lineUp;
         }
 
         private static List<Enums.ObjType> GetObjectTypeList(CsvFields row)
