@@ -8,20 +8,16 @@ using MongoDB.Driver;
 
 namespace HotChocolate.Data;
 
-public sealed class UseProjectionAttribute : ObjectFieldDescriptorAttribute
+public abstract class AddsNothingAttribute : ObjectFieldDescriptorAttribute
 {
     protected override void OnConfigure(IDescriptorContext context, IObjectFieldDescriptor descriptor, MemberInfo? member) { }
 }
 
-public sealed class UseFilteringAttribute : ObjectFieldDescriptorAttribute
-{
-    protected override void OnConfigure(IDescriptorContext context, IObjectFieldDescriptor descriptor, MemberInfo? member) { }
-}
+public sealed class UseProjectionAttribute : AddsNothingAttribute;
 
-public sealed class UseSortingAttribute : ObjectFieldDescriptorAttribute
-{
-    protected override void OnConfigure(IDescriptorContext context, IObjectFieldDescriptor descriptor, MemberInfo? member) { }
-}
+public sealed class UseFilteringAttribute : AddsNothingAttribute;
+
+public sealed class UseSortingAttribute : AddsNothingAttribute;
 
 public static class MongoExecutableExtensions
 {
