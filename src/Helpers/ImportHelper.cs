@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using JALVITRA.Data.Csv;
 using JALVITRA.Enums;
-using JALVITRA.Helpers;
 using JALVITRA.Integration.Map.DI.v1.Model;
 using JALVITRA.Integration.Map.Interfaces.v1;
 
@@ -64,8 +63,6 @@ namespace JALVITRA.Integration.Map.DI.v1.Helpers
 
         private DocHeader LoadHeader(CsvFields row)
         {
-            var gw = EnumHelper.Select<Gateway>(row.GetValue("¹GATEWAY"), true);
-
             var tagList = new HashSet<string>();
             var tags = row.GetValue("TAGS").Trim().ToLower();
             if (!string.IsNullOrEmpty(tags))
@@ -122,7 +119,7 @@ namespace JALVITRA.Integration.Map.DI.v1.Helpers
 
             var lines = new List<DocLine>();
 
-            foreach (var row in csv.GetRows().Where(T => T.GetValue<int>("UID") == uid).OrderBy(t => t.GetValue<int>("SEQ")))
+            foreach (var row in csv.GetRows().Where(t => t.GetValue<int>("UID") == uid).OrderBy(t => t.GetValue<int>("SEQ")))
             {
                 ReportLevel rl;
 
