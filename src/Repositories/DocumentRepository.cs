@@ -17,7 +17,7 @@ namespace JALVITRA.Integration.Map.DI.v1.Repositories
         /// <summary>
         /// Looks up by logical id, not by database Id; returns null when none matches.
         /// </summary>
-        public Document GetDocument(string lic) => Collection.Find(t => t.Lid == lic).FirstOrDefault();
+        public Document GetDocument(string lid) => Collection.Find(t => t.Lid == lid).FirstOrDefault();
 
         public async Task InsertAsync(string licUid, Document document)
         {
