@@ -29,18 +29,18 @@ namespace JALVITRA.Integration.Map.DI.v1.Helpers
         public static IEnumerable<IDocument> LoadData(string csvPath)
         {
             var map = new List<IDocument>();
-            var p = new ImportHelper();
+            var helper = new ImportHelper();
 
-            foreach (var h in p.LoadHeader(csvPath))
+            foreach (var header in helper.LoadHeader(csvPath))
             {
                 var document = new Model.Document
                 {
-                    Licence = h.Licence,
-                    DocHeader = h,
-                    Version = h.Version,
-                    Settings = h.Settings,
-                    DocLines = p.LoadLines(h.Uid, h.FatherUid),
-                    Spec = h.DocSpec
+                    Licence = header.Licence,
+                    DocHeader = header,
+                    Version = header.Version,
+                    Settings = header.Settings,
+                    DocLines = helper.LoadLines(header.Uid, header.FatherUid),
+                    Spec = header.DocSpec
                 };
 
                 map.Add(document);
